@@ -1,0 +1,9 @@
+using Peldera.SourceResolver.Infrastructure.OperatingSystem;
+
+namespace Peldera.SourceResolver.Infrastructure.Utils;
+
+internal static class PathUtil
+{
+    public static string SanitizeFilePath(IOperatingSystemProvider operatingSystemProvider, string path) =>
+        operatingSystemProvider.IsWindows() ? $"\"{path}\"" : $"'{path}'";
+}

@@ -1,0 +1,6 @@
+namespace Peldera.SourceResolver.PackageManagersDomain;
+
+internal enum ResolvingModuleType
+{
+    Pip
+}

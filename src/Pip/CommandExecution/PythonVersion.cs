@@ -1,0 +1,7 @@
+namespace Peldera.SourceResolver.Pip.CommandExecution;
+
+internal enum PythonVersion
+{
+    Python27,
+    Python38
+}

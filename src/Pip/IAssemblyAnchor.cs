@@ -1,0 +1,3 @@
+namespace Peldera.SourceResolver.Pip;
+
+internal interface IAssemblyAnchor;
