@@ -130,9 +130,10 @@ internal sealed class PipCommandExecutor : IPipCommandExecutor, IExecutionEnviro
 
     public async Task<CommandResult> ExecuteScriptCommand(IDictionary<string, string> proxyEnvVars, Dictionary<string, string> dependencyList, string additionalParameters, string workingFolder, string venvPath, CancellationToken cancellationToken)
     {
-        var scriptContent = await new StreamReader(_embeddedResourceProvider.GetResourceStream<IAssemblyAnchor>("Templates.InstallOneByOne.sh")).ReadToEndAsync(cancellationToken);
+        using var scriptReader = new StreamReader(_embeddedResourceProvider.GetResourceStream<IAssemblyAnchor>("Templates.InstallOneByOne.sh"));
+        var scriptContent = await scriptReader.ReadToEndAsync(cancellationToken);
         var scriptFile = _fileSystem.Path.Combine(workingFolder, _fileSystem.Path.GetRandomFileName());
-        var disposableScriptFile = new Disposable(DeleteFile(scriptFile), _logger);
+        using var disposableScriptFile = new Disposable(DeleteFile(scriptFile), _logger);
 
         StringBuilder packageList = new();
         var packageCount = 0;
@@ -140,10 +141,10 @@ internal sealed class PipCommandExecutor : IPipCommandExecutor, IExecutionEnviro
         {
             var package = key;
             var version = value;
-            var command = string.Format(InstallCommand, version, package);
+            var command = string.Format(InstallCommand, QuoteForBash(version), QuoteForBash(package));
             var commandLine = (CombineCommandWithActivation(venvPath, command) + " " + additionalParameters).TrimEnd();
-            packageList.Append("packages[").Append(packageCount).Append(":0]=").AppendLine(package.Replace("\\", ""));
-            packageList.Append("packages[").Append(packageCount).Append(":1]=").AppendLine($"\"{commandLine}\"");
+            packageList.Append("packages[").Append(packageCount).Append(":0]=").AppendLine(QuoteForBash(package.Replace("\\", "")));
+            packageList.Append("packages[").Append(packageCount).Append(":1]=").AppendLine(QuoteForBash(commandLine));
             packageCount++;
         }
 
@@ -281,6 +282,8 @@ internal sealed class PipCommandExecutor : IPipCommandExecutor, IExecutionEnviro
 
         return $"{venvPath}\\Scripts\\activate && {_commandsProvider.GetExecutable()} {command}";
     }
+
+    private static string QuoteForBash(string text) => text.Length == 0 ? text : "'" + text.Replace("'", "'\\''") + "'";
 
     private Action DeleteFile(string file)
     {

@@ -57,8 +57,10 @@ public sealed class PipJobsTests(VirtualEnvFixture fixture) : IClassFixture<Virt
     [Fact]
     public async Task OneByOneInstallGoesOnPastAFailure()
     {
-        var result = await _executor.ExecuteScriptCommand(NoProxy, new() { ["zipp"] = "", ["no-such-package"] = "" }, "", fixture.Folder, fixture.Env, default);
+        var result = await _executor.ExecuteScriptCommand(NoProxy, new() { ["zipp>=1"] = "", ["no-such-package"] = "" }, "", fixture.Folder, fixture.Env, default);
 
+        Assert.Contains("Installing zipp>=1", result.Output);
+        Assert.False(File.Exists(Path.Combine(fixture.Folder, "=1")));
         Assert.Contains("Failed to install no-such-package", result.Error);
         Assert.Contains("zipp", (await _executor.GenerateDependencyTree(fixture.Env, fixture.Folder)).Output);
     }
