@@ -141,10 +141,10 @@ internal sealed class PipCommandExecutor : IPipCommandExecutor, IExecutionEnviro
         {
             var package = key;
             var version = value;
-            var command = string.Format(InstallCommand, QuoteForBash(version), QuoteForBash(package));
+            var command = string.Format(InstallCommand, PathUtil.QuoteForBash(version), PathUtil.QuoteForBash(package));
             var commandLine = (CombineCommandWithActivation(venvPath, command) + " " + additionalParameters).TrimEnd();
-            packageList.Append("packages[").Append(packageCount).Append(":0]=").AppendLine(QuoteForBash(package.Replace("\\", "")));
-            packageList.Append("packages[").Append(packageCount).Append(":1]=").AppendLine(QuoteForBash(commandLine));
+            packageList.Append("packages[").Append(packageCount).Append(":0]=").AppendLine(PathUtil.QuoteForBash(package.Replace("\\", "")));
+            packageList.Append("packages[").Append(packageCount).Append(":1]=").AppendLine(PathUtil.QuoteForBash(commandLine));
             packageCount++;
         }
 
@@ -282,8 +282,6 @@ internal sealed class PipCommandExecutor : IPipCommandExecutor, IExecutionEnviro
 
         return $"{venvPath}\\Scripts\\activate && {_commandsProvider.GetExecutable()} {command}";
     }
-
-    private static string QuoteForBash(string text) => text.Length == 0 ? text : "'" + text.Replace("'", "'\\''") + "'";
 
     private Action DeleteFile(string file)
     {

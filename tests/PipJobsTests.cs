@@ -26,7 +26,7 @@ public sealed class PipJobsTests(VirtualEnvFixture fixture) : IClassFixture<Virt
     public async Task RequirementsFileGivesTreeAndGraph()
     {
         await _executor.InstallGraphvizModule(NoProxy, fixture.Env, fixture.Folder);
-        var requirements = Path.Combine(Wiring.TempFolder(("requirements.txt", "importlib-metadata==4.12.0")), "requirements.txt");
+        var requirements = Path.Combine(Wiring.TempFolder(("team's requirements.txt", "importlib-metadata==4.12.0")), "team's requirements.txt");
         Assert.True((await _executor.InstallRequirementsFile(NoProxy, "", requirements, fixture.Folder, fixture.Env)).Success);
 
         var tree = (await _executor.GenerateDependencyTree(fixture.Env, fixture.Folder)).Output;
