@@ -137,10 +137,8 @@ internal sealed class PipCommandExecutor : IPipCommandExecutor, IExecutionEnviro
 
         StringBuilder packageList = new();
         var packageCount = 0;
-        foreach (var (key, value) in dependencyList)
+        foreach (var (package, version) in dependencyList)
         {
-            var package = key;
-            var version = value;
             var command = string.Format(InstallCommand, PathUtil.QuoteForBash(version), PathUtil.QuoteForBash(package));
             var commandLine = (CombineCommandWithActivation(venvPath, command) + " " + additionalParameters).TrimEnd();
             packageList.Append("packages[").Append(packageCount).Append(":0]=").AppendLine(PathUtil.QuoteForBash(package.Replace("\\", "")));
