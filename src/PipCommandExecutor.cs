@@ -177,15 +177,15 @@ internal sealed class PipCommandExecutor : IPipCommandExecutor, IExecutionEnviro
 
     public async Task<CommandResult> GenerateDependencyGraph(string venvPath, string workingFolder, string? projectName = null)
     {
-        var dependencyTreeResolveCommand = CombineCommandWithActivation(venvPath, GetDependenciesGraphCommand);
+        var dependencyGraphResolveCommand = CombineCommandWithActivation(venvPath, GetDependenciesGraphCommand);
         if (!string.IsNullOrEmpty(projectName) && DistributionNameRegex.IsMatch(projectName))
         {
-            dependencyTreeResolveCommand += "," + projectName;
+            dependencyGraphResolveCommand += "," + projectName;
         }
-        var result = await _commandExecutor.ExecuteCommandAndReadOutputFile(new CommandRequest(workingFolder, dependencyTreeResolveCommand, _commandsProvider.ExecutionEnvironment));
+        var result = await _commandExecutor.ExecuteCommandAndReadOutputFile(new CommandRequest(workingFolder, dependencyGraphResolveCommand, _commandsProvider.ExecutionEnvironment));
         if (result.ExitCode != 0)
         {
-            throw new BuildDependenciesHierarchyException("Failed to resolve pip dependency tree", ResolvingModuleType.Pip, dependencyTreeResolveCommand, result.Error, result.Output);
+            throw new BuildDependenciesHierarchyException("Failed to resolve pip dependency tree", ResolvingModuleType.Pip, dependencyGraphResolveCommand, result.Error, result.Output);
         }
         return result;
     }
